@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace DateNaChan
+{
+    /// <summary>
+    /// UCReName.xaml の相互作用ロジック
+    /// </summary>
+    public partial class UCReNameTab : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; the code-behind attaches no handlers.
+        /// </summary>
+        public UCReNameTab()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
