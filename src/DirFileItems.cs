@@ -396,5 +396,12 @@ namespace DateNaChan
                 IcoImg.Add(IconUtility2.ImgIcoNum, cuteIcon);
             }
         }
+
+        /// <summary>
+        /// 抽出時と同じ訳の属性表示（ドロップ・日時属性変更で使う）
+        /// </summary>
+        public static string AttrText(FileSystemInfo info) => info is DirectoryInfo
+            ? info.Attributes.ToString().Replace("Hidden", "隠しフォルダー").Replace("ReadOnly", "読み取り専用").Replace("Directory", "フォルダー")
+            : info.Attributes.ToString().Replace("Hidden", "隠しファイル").Replace("ReadOnly", "読み取り専用").Replace("Archive", "ファイル").Replace("Normal", "ファイル");
     }
 }

@@ -1,5 +1,4 @@
-using DNCcfg;
-using DNCcfg.Utl;
+using static DateNaChan.DNCcfg;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,3 @@
-using DNCcfg;
-using DNCcfg.Utl;
 using System.Windows;
 using System.Windows.Controls;
 
