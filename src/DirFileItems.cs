@@ -190,7 +190,7 @@ namespace DateNaChan
                         }
 
                         // フォルダー抽出処理
-                        DirectoryInfo[] DirInfo = ChkBox3 ? new DirectoryInfo(SelectPath).GetDirectories("*", SearchOption.AllDirectories) : new DirectoryInfo(SelectPath).GetDirectories();
+                        DirectoryInfo[] DirInfo = ChkBox3 ? ReadableDirs(SelectPath).SelectMany(dir => new DirectoryInfo(dir).GetDirectories()).ToArray() : new DirectoryInfo(SelectPath).GetDirectories();
                         // Counts every folder looked at, including those filtered out, so the
                         // percentage tracks progress through the whole array.
                         int i = 0;
@@ -257,7 +257,7 @@ namespace DateNaChan
                     try
                     {
                         // 複数フィルター用 ex."*.mp3|*.flac"
-                        string[] FInfo = ChkBox3 ? Ext_Sel.Split(new char[] { '|', ',' }).SelectMany(filter => Directory.EnumerateFiles(SelectPath, filter, SearchOption.AllDirectories)).ToArray()
+                        string[] FInfo = ChkBox3 ? Ext_Sel.Split(new char[] { '|', ',' }).SelectMany(filter => ReadableDirs(SelectPath).SelectMany(dir => Directory.EnumerateFiles(dir, filter, SearchOption.TopDirectoryOnly))).ToArray()
                                                  : Ext_Sel.Split(new char[] { '|', ',' }).SelectMany(filter => Directory.EnumerateFiles(SelectPath, filter, SearchOption.TopDirectoryOnly)).ToArray();
 
                         int i = 0;
@@ -395,6 +395,21 @@ namespace DateNaChan
             {
                 IcoImg.Add(IconUtility2.ImgIcoNum, cuteIcon);
             }
+        }
+
+        /// <summary>
+        /// 再帰検索用：dir と、その下で中を読めるフォルダーを全て返す。
+        /// 読めないフォルダー（ドライブ直下の System Volume Information など）の中は飛ばす
+        /// </summary>
+        private static List<string> ReadableDirs(string dir)
+        {
+            var dirs = new List<string> { dir };
+            foreach (string sub in Directory.GetDirectories(dir))
+            {
+                try { dirs.AddRange(ReadableDirs(sub)); }
+                catch (UnauthorizedAccessException) { }
+            }
+            return dirs;
         }
 
         /// <summary>

@@ -49,7 +49,8 @@ namespace DateNaChan
             string MovePath = Path + "\\" + NewFolderName;
 
             // The comparison is ordinal, so a change in letter case alone does not count as the
-            // same path.
+            // same path. Such a change finds the folder itself in the existence check below, and
+            // gets no numbered suffix.
             if (OldPath == MovePath)
             {
                 return null;
@@ -58,7 +59,7 @@ namespace DateNaChan
             int i = 0;
             // The numbered suffix goes after the whole name. Example: if "Photos" and "Photos(1)"
             // exist, the folder becomes "Photos(2)".
-            while (System.IO.Directory.Exists(MovePath))
+            while (System.IO.Directory.Exists(MovePath) && !string.Equals(OldPath, MovePath, StringComparison.OrdinalIgnoreCase))
             {
                 i++;
                 MovePath = Path + "\\" + NewFolderName + "(" + i + ")";
@@ -66,7 +67,7 @@ namespace DateNaChan
 
             try
             {
-                System.IO.Directory.Move(OldPath, MovePath);
+                MoveDir(OldPath, MovePath);
             }
             catch (Exception ex)
             {
@@ -115,8 +116,8 @@ namespace DateNaChan
 
             int i = 0;
             // The suffix goes before the extension. Example: if "a.txt" is taken, the file becomes
-            // "a(1).txt".
-            while (File.Exists(MovePath))
+            // "a(1).txt". A change in letter case alone finds the file itself, and gets no suffix.
+            while (File.Exists(MovePath) && !string.Equals(OldPath, MovePath, StringComparison.OrdinalIgnoreCase))
             {
                 i++;
                 MovePath = OldDir + "\\" + NewFilName + "(" + i + ")" + OldExt;
@@ -158,7 +159,7 @@ namespace DateNaChan
 
 
             int i = 0;
-            while (System.IO.Directory.Exists(MovePath))
+            while (System.IO.Directory.Exists(MovePath) && !string.Equals(OldPath, MovePath, StringComparison.OrdinalIgnoreCase))
             {
                 i++;
                 MovePath = Path + "\\" + NewName + "(" + i + ")";
@@ -166,7 +167,7 @@ namespace DateNaChan
 
             try
             {
-                System.IO.Directory.Move(OldPath, MovePath);
+                MoveDir(OldPath, MovePath);
             }
             catch (Exception ex)
             {
@@ -198,7 +199,7 @@ namespace DateNaChan
             }
 
             int i = 0;
-            while (File.Exists(NewFilName))
+            while (File.Exists(NewFilName) && !string.Equals(OldPath, NewFilName, StringComparison.OrdinalIgnoreCase))
             {
                 i++;
                 NewFilName = OldDir + "\\" + NewName + "(" + i + ")" + OldExt;
@@ -216,6 +217,19 @@ namespace DateNaChan
             }
 
             return NewFilName;
+        }
+
+        /// <summary>
+        /// フォルダーを移動する。大文字・小文字だけの変更は Directory.Move が同じパスとして断るので、一時名を経由する
+        /// </summary>
+        private static void MoveDir(string OldPath, string MovePath)
+        {
+            if (string.Equals(OldPath, MovePath, StringComparison.OrdinalIgnoreCase))
+            {
+                System.IO.Directory.Move(OldPath, OldPath + "~");
+                OldPath += "~";
+            }
+            System.IO.Directory.Move(OldPath, MovePath);
         }
 
         /// <summary>

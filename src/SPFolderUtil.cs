@@ -17,7 +17,8 @@ namespace DateNaChan
         private static Guid FOLDERID_3D_Objects = new Guid("31C0DD25-9439-4F12-BF41-7FF4EDA38722");
 
         /// <summary>
-        /// Unknown enum values fall back to SkyDrive.
+        /// Unknown enum values fall back to SkyDrive. Returns null when the shell has no such folder
+        /// on this machine.
         /// </summary>
         public static string GetKnownFolder(KnownFolder folder)
         {
@@ -39,8 +40,8 @@ namespace DateNaChan
             }
 
             IntPtr pathPtr;
-            GetSPFolderNativeMethods.SHGetKnownFolderPath(ref folderId, 0, IntPtr.Zero, out pathPtr);
-            String path = Marshal.PtrToStringUni(pathPtr);
+            int hr = GetSPFolderNativeMethods.SHGetKnownFolderPath(ref folderId, 0, IntPtr.Zero, out pathPtr);
+            String path = hr < 0 ? null : Marshal.PtrToStringUni(pathPtr);
             // The shell allocates the path string with CoTaskMemAlloc, so it is freed after being
             // copied into a managed string.
             Marshal.FreeCoTaskMem(pathPtr);

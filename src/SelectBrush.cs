@@ -11,10 +11,13 @@ namespace DateNaChan
         {
         }
 
+        private ResourceDictionary _brush;
+
         public void ChangeStyleColor(string BrushName)
         {
             // Each call merges a new dictionary after the earlier ones. Later merged dictionaries
-            // win key lookups, so the newest theme applies.
+            // win key lookups, so the newest theme applies. Once it has loaded, the dictionary of
+            // the call before is removed.
             var resources = new ResourceDictionary();
             Application.Current.Resources.MergedDictionaries.Add(resources);
             var style = "";
@@ -55,6 +58,8 @@ namespace DateNaChan
                 // A load failure only warns. STYLE_COLOR still takes the requested name.
                 resources.Source = new Uri("pack://application:,,,/UIUTL;component/Styles/" + style + ".xaml",
                     UriKind.RelativeOrAbsolute);
+                Application.Current.Resources.MergedDictionaries.Remove(_brush);
+                _brush = resources;
             }
             catch (Exception e)
             {

@@ -17,17 +17,18 @@ namespace DateNaChan
         {
             this.InitializeComponent();
             // One try covers all special folders. The first failure skips the folders after it,
-            // but drives are still listed below.
+            // but drives are still listed below. A known folder that this machine lacks
+            // (GetKnownFolder gives null) is only left out.
             try //スカイドライブ、windowsLiveFolder
             {
-                DirectoryInfo SPData = new DirectoryInfo(SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.SkyDrive));
-                if (SPData.Exists)
+                DirectoryInfo SPData = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.SkyDrive) is string SPDataPath ? new DirectoryInfo(SPDataPath) : null;
+                if (SPData?.Exists == true)
                     DTreeView1.Items.Add(CreateTreeItem(SPData, SPData.ToString()));
-                DirectoryInfo SPData2 = new DirectoryInfo(SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Objects3D));
-                if (SPData2.Exists)
+                DirectoryInfo SPData2 = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Objects3D) is string SPData2Path ? new DirectoryInfo(SPData2Path) : null;
+                if (SPData2?.Exists == true)
                     DTreeView1.Items.Add(CreateTreeItem(SPData2, SPData2.ToString()));
-                DirectoryInfo SPData3 = new DirectoryInfo(SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Downloads));
-                if (SPData3.Exists)
+                DirectoryInfo SPData3 = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Downloads) is string SPData3Path ? new DirectoryInfo(SPData3Path) : null;
+                if (SPData3?.Exists == true)
                     DTreeView1.Items.Add(CreateTreeItem(SPData3, SPData3.ToString()));
                 //個人ファイルデスクトップ
                 DirectoryInfo PFDesktop = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
@@ -29,14 +30,17 @@ namespace DateNaChan
                     }
                     else
                     {
-                        // 子要素が生成されていない場合、イベントで拾い再帰
-                        child.ItemContainerGenerator.StatusChanged += (d, e) =>
+                        // 子要素が生成されていない場合、イベントで拾い再帰（一度拾ったらハンドラーを外す）
+                        EventHandler handler = null;
+                        handler = (d, e) =>
                         {
                             if (child.ItemContainerGenerator.Status == GeneratorStatus.ContainersGenerated)
                             {
+                                child.ItemContainerGenerator.StatusChanged -= handler;
                                 this.ExpandTreeAll(child, isExpanded);
                             }
                         };
+                        child.ItemContainerGenerator.StatusChanged += handler;
                     }
                 }
             }
