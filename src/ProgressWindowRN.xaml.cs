@@ -3,7 +3,7 @@ using System.Windows;
 namespace DateNaChan
 {
     /// <summary>
-    ///ProgressWindow.xaml の相互作用ロジック
+    /// ProgressWindowRN.xaml の相互作用ロジック
     /// </summary>
     public partial class ProgressWindowRN : Window
     {

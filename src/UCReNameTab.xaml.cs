@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace DateNaChan
 {
     /// <summary>
-    /// UCReName.xaml の相互作用ロジック
+    /// UCReNameTab.xaml の相互作用ロジック
     /// </summary>
     public partial class UCReNameTab : UserControl
     {
