@@ -43,9 +43,9 @@ namespace DateNaChan
                 DirectoryInfo spdvideo = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos));
                 if (spdvideo.Exists)
                     DTreeView1.Items.Add(CreateTreeItem(spdvideo, spdvideo.ToString()));
-                DirectoryInfo spdmuisc = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic));
-                if (spdmuisc.Exists)
-                    DTreeView1.Items.Add(CreateTreeItem(spdmuisc, spdmuisc.ToString()));
+                DirectoryInfo spdmusic = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic));
+                if (spdmusic.Exists)
+                    DTreeView1.Items.Add(CreateTreeItem(spdmusic, spdmusic.ToString()));
             }
             catch (System.Exception ex)
             {
