@@ -21,15 +21,15 @@ namespace DateNaChan
             // (GetKnownFolder gives null) is only left out.
             try //スカイドライブ、windowsLiveFolder
             {
-                DirectoryInfo SPData = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.SkyDrive) is string SPDataPath ? new DirectoryInfo(SPDataPath) : null;
-                if (SPData?.Exists == true)
-                    DTreeView1.Items.Add(CreateTreeItem(SPData, SPData.ToString()));
-                DirectoryInfo SPData2 = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Objects3D) is string SPData2Path ? new DirectoryInfo(SPData2Path) : null;
-                if (SPData2?.Exists == true)
-                    DTreeView1.Items.Add(CreateTreeItem(SPData2, SPData2.ToString()));
-                DirectoryInfo SPData3 = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Downloads) is string SPData3Path ? new DirectoryInfo(SPData3Path) : null;
-                if (SPData3?.Exists == true)
-                    DTreeView1.Items.Add(CreateTreeItem(SPData3, SPData3.ToString()));
+                DirectoryInfo SPSkyDrive = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.SkyDrive) is string SPSkyDrivePath ? new DirectoryInfo(SPSkyDrivePath) : null;
+                if (SPSkyDrive?.Exists == true)
+                    DTreeView1.Items.Add(CreateTreeItem(SPSkyDrive, SPSkyDrive.ToString()));
+                DirectoryInfo SPObjects3D = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Objects3D) is string SPObjects3DPath ? new DirectoryInfo(SPObjects3DPath) : null;
+                if (SPObjects3D?.Exists == true)
+                    DTreeView1.Items.Add(CreateTreeItem(SPObjects3D, SPObjects3D.ToString()));
+                DirectoryInfo SPDownloads = SPFolderUtil.GetKnownFolder(SPFolderUtil.KnownFolder.Downloads) is string SPDownloadsPath ? new DirectoryInfo(SPDownloadsPath) : null;
+                if (SPDownloads?.Exists == true)
+                    DTreeView1.Items.Add(CreateTreeItem(SPDownloads, SPDownloads.ToString()));
                 //個人ファイルデスクトップ
                 DirectoryInfo PFDesktop = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
                 if (PFDesktop.Exists)
