@@ -147,7 +147,6 @@ namespace DateNaChan
         public string FolderReNameNum(string OldPath, string NewName)
         {
             string Path = System.IO.Path.GetDirectoryName(OldPath);
-            string OldFolderName = System.IO.Path.GetFileName(OldPath);
 
             // NewName is used unchanged as the whole new folder name.
             string MovePath = Path + "\\" + NewName;
@@ -188,7 +187,6 @@ namespace DateNaChan
         public string FileReNameNum(string OldPath, string NewName)
         {
             string OldDir = Path.GetDirectoryName(OldPath);
-            string OldName = Path.GetFileNameWithoutExtension(OldPath);
             string OldExt = Path.GetExtension(OldPath);
             // NewName replaces the name without its extension, and the old extension is kept.
             string NewFilName = OldDir + "\\" + NewName + OldExt;
