@@ -189,23 +189,23 @@ namespace DateNaChan
             string OldDir = Path.GetDirectoryName(OldPath);
             string OldExt = Path.GetExtension(OldPath);
             // NewName replaces the name without its extension, and the old extension is kept.
-            string NewFilName = OldDir + "\\" + NewName + OldExt;
+            string MovePath = OldDir + "\\" + NewName + OldExt;
 
-            if (OldPath == NewFilName)
+            if (OldPath == MovePath)
             {
                 return null;
             }
 
             int i = 0;
-            while (File.Exists(NewFilName) && !string.Equals(OldPath, NewFilName, StringComparison.OrdinalIgnoreCase))
+            while (File.Exists(MovePath) && !string.Equals(OldPath, MovePath, StringComparison.OrdinalIgnoreCase))
             {
                 i++;
-                NewFilName = OldDir + "\\" + NewName + "(" + i + ")" + OldExt;
+                MovePath = OldDir + "\\" + NewName + "(" + i + ")" + OldExt;
             }
 
             try
             {
-                System.IO.File.Move(OldPath, NewFilName);
+                System.IO.File.Move(OldPath, MovePath);
             }
             catch (Exception ex)
             {
@@ -214,7 +214,7 @@ namespace DateNaChan
                 return null;
             }
 
-            return NewFilName;
+            return MovePath;
         }
 
         /// <summary>
