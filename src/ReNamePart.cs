@@ -90,15 +90,15 @@ namespace DateNaChan
         {
             string OldDir = Path.GetDirectoryName(OldPath);
             // Only the part before the extension is replaced, and the old extension is kept.
-            string OldName2 = Path.GetFileNameWithoutExtension(OldPath);
+            string OldFileName = Path.GetFileNameWithoutExtension(OldPath);
             string OldExt = Path.GetExtension(OldPath);
             string NewFilName = string.Empty;
 
             try
             {
                 NewFilName = Chk
-                    ? OldName2.Replace(OldName, NewName)
-                    : Regex.Replace(OldName2, OldName, NewName, RegexOptions.IgnoreCase);
+                    ? OldFileName.Replace(OldName, NewName)
+                    : Regex.Replace(OldFileName, OldName, NewName, RegexOptions.IgnoreCase);
             }
             catch (Exception ex)
             {
