@@ -240,7 +240,7 @@ namespace DateNaChan
         {
             string OldDir = Path.GetDirectoryName(OldPath);
             string OldName = Path.GetFileNameWithoutExtension(OldPath);
-            string OldExt1 = System.IO.Path.GetExtension(OldPath).TrimStart('.');
+            string FileExt = System.IO.Path.GetExtension(OldPath).TrimStart('.');
             string MovePath = string.Empty;
 
             //拡張子なしの場合(*)
@@ -261,14 +261,14 @@ namespace DateNaChan
                 return MovePath;
             }
 
-            string NewExt1 = string.Empty;
+            string NewFileExt = string.Empty;
 
             try
             {
                 // The replacement runs on the extension without its leading dot.
-                NewExt1 = Chk
-                    ? OldExt1.Replace(OldExt, NewExt)
-                    : Regex.Replace(OldExt1, OldExt, NewExt, RegexOptions.IgnoreCase);
+                NewFileExt = Chk
+                    ? FileExt.Replace(OldExt, NewExt)
+                    : Regex.Replace(FileExt, OldExt, NewExt, RegexOptions.IgnoreCase);
             }
             catch (Exception ex)
             {
@@ -278,7 +278,7 @@ namespace DateNaChan
 
             // No numbered suffix is added here, so an existing target makes File.Move fail with a
             // warning.
-            MovePath = OldDir + "\\" + OldName + "." + NewExt1;
+            MovePath = OldDir + "\\" + OldName + "." + NewFileExt;
 
             if (MovePath == OldPath)
             {
