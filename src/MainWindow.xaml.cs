@@ -100,7 +100,6 @@ namespace DateNaChan
                 e.Handled = true;
                 return;
             }
-            var paths = fileNames.ToList();
             // Copy only signals that the drop is accepted. Nothing is copied here.
             e.Effects = DragDropEffects.Copy;
             e.Handled = true;
