@@ -14,7 +14,7 @@ namespace DateNaChan
             int value = (int)Num;
             // Looks up the icon cached under this number by AddIco; a number with no cached icon
             // yields null, so the image stays empty instead of throwing.
-            BitmapSource bitmapSourceValue = DirFileItems.IcoImg.TryGetValue(System.Convert.ToInt32(Num), out bitmapSourceValue) ? DirFileItems.IcoImg[value] : null;
+            DirFileItems.IcoImg.TryGetValue(value, out BitmapSource bitmapSourceValue);
             return bitmapSourceValue;
         }
         /// <summary>
