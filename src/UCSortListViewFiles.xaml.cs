@@ -49,11 +49,11 @@ namespace DateNaChan
                 }
                 // The header text is the sort key. Renaming a header in the XAML needs the
                 // matching case in Sort as well.
-                var columnBinding = headerClicked.Column.Header as string;
-                Sort(columnBinding, direction);
+                var columnHeader = headerClicked.Column.Header as string;
+                Sort(columnHeader, direction);
                 // 変更 has no binding and is never sorted. Returning here keeps the arrow and the
                 // remembered header, so the next click on the previous column still toggles.
-                if (columnBinding == "変更")
+                if (columnHeader == "変更")
                     return;
                 if (direction == System.ComponentModel.ListSortDirection.Ascending)
                 {
